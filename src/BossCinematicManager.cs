@@ -58,7 +58,7 @@ public class BossCinematicManager : MonoBehaviour
             {
                 // Checking the game state and then pausing makes sure the cinematic starts only
                 // once while the player stays past the point.
-                if (GameManager.gameState == GameState.game)
+                if (GameManager.gameState == GameState.playing)
                 {
                     GameManager.gameState = GameState.paused;
                     camController.state = CameraState.goingToCenter;
@@ -73,7 +73,7 @@ public class BossCinematicManager : MonoBehaviour
         {
             if (playerTransform.position.x < stopPositionTransform.position.x)
             {
-                if (GameManager.gameState == GameState.game)
+                if (GameManager.gameState == GameState.playing)
                 {
                     GameManager.gameState = GameState.paused;
                     camController.state = CameraState.goingToCenter;

@@ -5,5 +5,3 @@ using UnityEngine;
 /// in scenes.
 /// </summary>
 public enum BossState { BossAlive, FinishHim, BossDead }
-
-public enum LanternState { following, leading, goingToCenter, onCenter, enigma, bossFight }

@@ -43,7 +43,7 @@ public class CavernDoorFrame : MonoBehaviour
     {
         
         // Hovering before startingDelay has passed, or outside the game state, does nothing.
-        if (GameManager.gameState == GameState.game && canLight)
+        if (GameManager.gameState == GameState.playing && canLight)
         {
 
             mouseHovers = true;

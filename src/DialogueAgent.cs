@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Shows the arrow and allows a click to open this dialogue while the player is within

@@ -116,7 +116,7 @@ public class LanternBehavior : MonoBehaviour
         newScale = 1 - _currentscale;
         shadowTranform.localScale = new Vector3(newScale, newScale, 1f);
 
-        if (state == LanternState.none && GameManager.gameState == GameStates.inGame)
+        if (state == LanternState.none && GameManager.gameState == GameState.playing)
         {
             if (isTurning)
             {
@@ -218,7 +218,7 @@ public class LanternBehavior : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D other)
     {
-        if (GameManager.gameState == GameStates.inGame)
+        if (GameManager.gameState == GameState.playing)
         {
             if (other.tag == "playerAttack" && playerControl.isAttacking && playerControl.canThrowFireBall && !playerControl.hasAtk)
             {

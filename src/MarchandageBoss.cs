@@ -157,7 +157,7 @@ public class MarchandageBoss : MonoBehaviour
     
     IEnumerator SpawnWave1()
     {
-        for (int i = 0; i < wave1.Capacity; i++)
+        for (int i = 0; i < wave1.Count; i++)
         {
             wave1[i].SetActive(true);
             yield return new WaitForSeconds(0.2f);
@@ -165,7 +165,7 @@ public class MarchandageBoss : MonoBehaviour
     }
     IEnumerator SpawnWave2()
     {
-        for (int i = 0; i < wave2.Capacity; i++)
+        for (int i = 0; i < wave2.Count; i++)
         {
             wave2[i].SetActive(true);
             yield return new WaitForSeconds(0.2f);
@@ -173,7 +173,7 @@ public class MarchandageBoss : MonoBehaviour
     }
     IEnumerator SpawnWave3()
     {
-        for (int i = 0; i < wave3.Capacity; i++)
+        for (int i = 0; i < wave3.Count; i++)
         {
             wave3[i].SetActive(true);
             yield return new WaitForSeconds(0.7f);
@@ -288,7 +288,7 @@ public class MarchandageBoss : MonoBehaviour
             yield return null;
         }
 
-        for (int i = 0; i < allNodes.Capacity; i++)
+        for (int i = 0; i < allNodes.Count; i++)
         {
             allNodes[i].animTG.SetBool("stay", false);
         }

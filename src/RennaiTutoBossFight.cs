@@ -123,7 +123,7 @@ public class RennaiTutoBossFight : MonoBehaviour
 
         // Attacks only advance while the game is not paused and the boss is not dead, so cutscenes
         // freeze the cycle.
-        if (fightStart == 1 && target.GetComponent<PlayerController>().bossState !=  BossState.BossDead && GameManager.gameState == GameState.game)
+        if (fightStart == 1 && target.GetComponent<PlayerController>().bossState !=  BossState.BossDead && GameManager.gameState == GameState.playing)
         {
             timer += Time.deltaTime;
         }

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// An unassigned field holds inactive, so a riddle starts neither active nor solved.

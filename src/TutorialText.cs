@@ -48,7 +48,7 @@ public class TutorialText : MonoBehaviour
                 isHidden = false;
             }
         }
-        else if (GameManager.gameState == GameState.inGame)
+        else if (GameManager.gameState == GameState.playing)
         {
             // Target alpha with multiplier 1: 1 on the player, 0.5 at 3.5 units, 0 at 7; each
             // fixed step closes 4×step of the gap.
