@@ -55,6 +55,9 @@ namespace UnityEngine
         /// <summary>Names the scene being built, as if it had just been loaded.</summary>
         public static void SetScene(string name) => SceneManager.active = new Scene { name = name, buildIndex = buildScenes.IndexOf(name) };
 
+        /// <summary>The live objects of that name, as the editor's hierarchy lists them.</summary>
+        public static List<GameObject> FindAll(string name) => objects.Where(o => o.name == name).ToList();
+
         /// <summary>Takes an object out of the scene: it stays a template for Instantiate, as a prefab does.</summary>
         public static GameObject Prefab(GameObject go)
         {
