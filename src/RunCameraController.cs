@@ -41,7 +41,7 @@ public class RunCameraController : MonoBehaviour
         }
         else if (state == CameraState.goingToCenter)
         {
-            _target = Vector3.MoveTowards(transform.position, centerPosition.position, goingToCenterSpeed);
+            _target = Vector3.MoveTowards(transform.position, new Vector3(centerPosition.position.x, centerPosition.position.y, transform.position.z), goingToCenterSpeed);
             if (Vector2.Distance(_target, centerPosition.position) < 0.01f)
             {
                 state = CameraState.fixedOnCenter;

@@ -208,6 +208,31 @@ public abstract class GameTest : IDisposable
         return go.AddComponent<T>();
     }
 
+    /// <summary>The lantern with its graphics, follow point, starting node and the scene's fire.</summary>
+    protected static LanternBehavior Lantern(PlayerController player, DialogueManager dialogues, LanternState state, float x, float y)
+    {
+        Fire();
+        LanternBehavior lantern = Body("lantern", x, y, "Untagged", 1).AddComponent<LanternBehavior>();
+        lantern.gameObject.AddComponent<Animator>();
+        lantern.localSR = lantern.gameObject.AddComponent<SpriteRenderer>();
+        lantern.state = state;
+        lantern.shadowTranform = Obj("shadow", x, y, lantern.transform).transform;
+        lantern.graphicsTransform = Obj("graphics", x, y, lantern.transform).transform;
+        lantern.positionRotatorTransform = Obj("rotator", 0, 0, player.transform).transform;
+        lantern.positionTransform = Obj("followPoint", 1, 1, lantern.positionRotatorTransform).transform;
+        lantern.playerTransform = player.transform;
+        lantern.player = player.gameObject;
+        lantern.cursor = player.cursorBehavior;
+        lantern.dialogueManager = dialogues;
+        StartingNode start = Make<StartingNode>(0, -3);
+        start.playerTransform = player.transform;
+        start.playerPoint = start.transform;
+        start.dialogueManager = dialogues;
+        start.playerSmoothness = 10;
+        lantern.startingNode = start.gameObject;
+        return lantern;
+    }
+
     protected static BossEndCinematicManager EndManager()
     {
         BossEndCinematicManager end = Make<BossEndCinematicManager>();

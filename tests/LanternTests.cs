@@ -7,30 +7,11 @@ public class LanternTests : GameTest
     Camera cam;
     PlayerController player;
 
-    /// <summary>The lantern with its graphics, follow point, starting node and the scene's fire.</summary>
     LanternBehavior Lantern(LanternState state, float x, float y)
     {
         cam = MainCamera();
         player = Player(Node(0, 0));
-        Fire();
-        LanternBehavior lantern = Body("lantern", x, y, "Untagged", 1).AddComponent<LanternBehavior>();
-        lantern.gameObject.AddComponent<Animator>();
-        lantern.state = state;
-        lantern.shadowTranform = Obj("shadow", x, y, lantern.transform).transform;
-        lantern.graphicsTransform = Obj("graphics", x, y, lantern.transform).transform;
-        lantern.positionRotatorTransform = Obj("rotator", 0, 0, player.transform).transform;
-        lantern.positionTransform = Obj("followPoint", 1, 1, lantern.positionRotatorTransform).transform;
-        lantern.playerTransform = player.transform;
-        lantern.player = player.gameObject;
-        lantern.cursor = player.cursorBehavior;
-        lantern.dialogueManager = Dialogues(cam);
-        StartingNode start = Make<StartingNode>(0, -3);
-        start.playerTransform = player.transform;
-        start.playerPoint = start.transform;
-        start.dialogueManager = lantern.dialogueManager;
-        start.doesntDrag = true;
-        lantern.startingNode = start.gameObject;
-        return lantern;
+        return Lantern(player, Dialogues(cam), state, x, y);
     }
 
     [Fact]
