@@ -116,6 +116,14 @@ public partial class CinematicTests : GameTest
         end.lanternDisappearDelay = 0.5f;
         end.lanternRaisingAnimationDelay = 0.5f;
         end.lanternUpPoint = Obj("up", 0, -1).transform;
+        dialogues.bossEndManager = end;
+        end.cinematicLantern = CinematicLantern();
+        return end;
+    }
+
+    /// <summary>The raised lantern of the endings, whose dialogue closes the level.</summary>
+    CinematicLanternManager CinematicLantern()
+    {
         CinematicLanternManager cinematic = Make<CinematicLanternManager>();
         cinematic.blackScreenAnimator = Anim("black");
         cinematic.dialogueDelay = 0.5f;
@@ -126,9 +134,7 @@ public partial class CinematicTests : GameTest
         cinematic.dialogueTrigger.dialogue.closesCinematic = true;
         cinematic.sRList = new List<SpriteRenderer> { cinematic.gameObject.AddComponent<SpriteRenderer>() };
         dialogues.lanternManager = cinematic;
-        dialogues.bossEndManager = end;
-        end.cinematicLantern = cinematic;
-        return end;
+        return cinematic;
     }
 
     [Fact]
