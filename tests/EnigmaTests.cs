@@ -92,11 +92,11 @@ public partial class CinematicTests
         EnigmaFist fist = Make<EnigmaFist>(-5, 0);
         fist.gameObject.AddComponent<SpriteRenderer>();
         fist.moveSpeed = 20;
-        EnigmeTriggerFist trigger = Make<EnigmeTriggerFist>(3, 0);
+        EnigmeTriggerFist trigger = Make<EnigmeTriggerFist>(1.5f, 0);
         trigger.player = player.gameObject;
         trigger.buttonTarget = button.gameObject;
         trigger.fistScript = fist;
-        player.transform.position = new Vector3(3, 0, 0);
+        player.transform.position = new Vector3(1.5f, 0, 0);
         Host.Run(0.5f);
         Assert.True(button.buttonIsOn && physique.activeSelf);
         Assert.Equal(3, Audiomanager.audioManager.effectsSource.oneShots.Count);
