@@ -61,7 +61,7 @@ public class EnigmeManager : MonoBehaviour
     {
         // Fire states must be built before UpdateLights can call ChangeState with states[1] and
         // states[2].
-        fireManager.InitializeBossStates(states);
+        fireManager.InitializeEnigmaStates(states);
 
         GameManager.gameState = GameState.paused;
 

@@ -53,6 +53,7 @@ public partial class CinematicTests
         Assert.Equal(2, enigma.numberOfBrokenTotem);
         Assert.True(totems[0].GetComponent<Animator>().GetBool("Broken"));
         Assert.Equal(enigma.fireManager.states[1], enigma.fireManager.currentState);
+        Assert.True(enigma.fireManager.states[1].size > enigma.fireManager.states[0].size);
         Assert.False(enigma.itemsToLightUp[0].activeSelf);
         Swing(player);
         Assert.Equal(2, enigma.numberOfBrokenTotem);
