@@ -100,7 +100,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool loop;
         public bool isPlaying;
         /// <summary>The clips played over this source, with their volumes.</summary>
         public List<(AudioClip clip, float volume)> oneShots = new List<(AudioClip, float)>();
@@ -126,9 +125,8 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
         public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
-        public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
+        public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
     }
 
     /// <summary>A box of size around the object's position, moved by offset.</summary>

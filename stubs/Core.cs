@@ -18,7 +18,6 @@ namespace UnityEngine
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         public static T Instantiate<T>(T original) where T : Object => Host.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.Clone(original, position, rotation, null);
@@ -90,7 +89,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         public T GetComponentInChildren<T>()
         {
@@ -144,7 +142,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(method, value, options);
 
         // Engine components with state of their own give a copy that doesn't share it.
         internal virtual void OnClone() { }
@@ -174,7 +171,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform p, bool worldPositionStays)
+        internal void SetParent(Transform p, bool worldPositionStays)
         {
             if (worldPositionStays) { parent = p; return; }
             parentTransform?.children.Remove(this);
@@ -182,8 +179,7 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
+        internal Transform root => parentTransform == null ? this : parentTransform.root;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
 

@@ -73,7 +73,7 @@ public partial class BossTests
         Host.Frame();
         Assert.False(shot.gameObject.activeSelf);
         Assert.True(fragment.hitByLaser);
-        fragment.SendMessage("BossTakeDamage");
+        fragment.gameObject.SendMessage("BossTakeDamage");
         Assert.Single(Audiomanager.audioManager.effectsSource.oneShots);
         Host.Run(4.1f);
         Assert.False(fragment.hitByLaser);

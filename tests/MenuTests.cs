@@ -45,7 +45,7 @@ public class MenuTests : GameTest
     public void DifficultyCyclesThroughItsLabelsAndRaisesBossHp()
     {
         MainCamera();
-        ButtonDifficulty button = Label<ButtonDifficulty>(0, Color.black);
+        ButtonDifficulty button = Label<ButtonDifficulty>(0, Color.red);
         Host.MouseTo(Vector2.zero);
         string labels = "";
         for (int i = 0; i < 4; i++)
