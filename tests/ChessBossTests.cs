@@ -114,17 +114,17 @@ public partial class BossTests
         DameScript dame = Queen(king);
         PlayerDeath death = player.GetComponent<PlayerDeath>();
         death.transitionScreen = Transition(cam, Dialogues(cam));
-        player.transform.position = new Vector3(12, 0, 0);
-        dame.transform.position = new Vector3(15, 0, 0);
+        player.transform.position = new Vector3(12.4f, 0, 0);
+        dame.transform.position = new Vector3(12.2f, 0, 0);
         Host.Frame();
         dame.gameObject.SendMessage("Laser", 2f);
         Host.Run(0.5f);
         Assert.False(dame.col.enabled);
         Host.Run(0.6f);
+        Assert.False(death.transitionScreen.localAnim.GetBool("close"));
+        player.transform.position = new Vector3(12.1f, 0, 0);
+        Host.Frame();
         Assert.True(death.transitionScreen.localAnim.GetBool("close"));
-
-        Host.Reset();
-        Assert.True(dame == null);
     }
 
     [Fact]

@@ -172,7 +172,7 @@ public class RunTests : GameTest
         Assert.True(totems[1].GetBool("isLit") && !totems[2].GetBool("isLit"));
         Host.Run(2);
         Assert.True(totems[4].GetBool("isLit") && golden.GetComponent<Animator>().GetBool("unbury"));
-        Assert.NotEqual(-10, Camera.main.transform.position.x);
+        Assert.NotEqual(new Vector3(0, 0, -10), Camera.main.transform.position);
     }
 
     [Fact]
