@@ -16,6 +16,8 @@ namespace UnityEngine
         public virtual string name { get => objectName; set => objectName = value; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
+        internal Object Copy() => (Object)MemberwiseClone();
+
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
 

@@ -355,7 +355,7 @@ namespace UnityEngine
             go.transform.localScale = source.transform.localScale;
             foreach (Component c in source.components.Where(c => !(c is Transform)))
             {
-                Component k = (Component)typeof(Object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+                Component k = (Component)c.Copy();
                 k.gameObject = go;
                 if (k is Behaviour b) b.awoken = b.started = false;
                 k.OnClone();
