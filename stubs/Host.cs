@@ -138,6 +138,12 @@ namespace UnityEngine
         static void Send(MonoBehaviour b, string message, object value = null)
         {
             if (b.destroyed || !b.gameObject.activeInHierarchy) return;
+            Call(b, message, value);
+        }
+
+        // Without the active check: OnDisable and OnDestroy reach an object that has just gone inactive.
+        static void Call(MonoBehaviour b, string message, object value = null)
+        {
             try
             {
                 b.Receive(message, value);
@@ -170,10 +176,11 @@ namespace UnityEngine
         }
 
         static IEnumerable<GameObject> Subtree(GameObject go) => new[] { go }.Concat(go.transform.children.SelectMany(c => Subtree(c.gameObject)));
+        static IEnumerable<GameObject> ActiveSubtree(GameObject go) => new[] { go }.Concat(go.transform.children.Where(c => c.gameObject.activeSelf).SelectMany(c => ActiveSubtree(c.gameObject)));
 
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
-            foreach (GameObject o in Subtree(go).Where(o => o.activeSelf).ToList())
+            foreach (GameObject o in ActiveSubtree(go).ToList())
             {
                 foreach (Behaviour b in o.components.OfType<Behaviour>().ToList())
                 {
@@ -181,7 +188,7 @@ namespace UnityEngine
                     else if (b.awoken && b.enabled && b is MonoBehaviour m)
                     {
                         if (!nowActive) Stop(c => c.owner == m);
-                        Send(m, nowActive ? "OnEnable" : "OnDisable");
+                        Call(m, nowActive ? "OnEnable" : "OnDisable");
                     }
                 }
             }
@@ -306,7 +313,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) ActivationChanged(go, false);
                 foreach (GameObject o in Subtree(go).ToList())
                 {
-                    foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().Where(b => b.awoken)) Send(b, "OnDestroy");
+                    foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().Where(b => b.awoken)) Call(b, "OnDestroy");
                     objects.Remove(o);
                 }
                 go.transform.SetParent(null, false);
@@ -315,7 +322,7 @@ namespace UnityEngine
             }
             else if (target is Component c)
             {
-                if (c is MonoBehaviour m && m.awoken && m.isActiveAndEnabled) Send(m, "OnDisable");
+                if (c is MonoBehaviour m && m.awoken && m.isActiveAndEnabled) Call(m, "OnDisable");
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
                 Stop(co => co.owner == c);
