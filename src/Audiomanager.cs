@@ -18,6 +18,7 @@ public class Audiomanager : MonoBehaviour
     public List<AudioClip> impactsChair;
 
     private IEnumerator fade;
+    private float musicVolume;
 
     void Awake()
     {
@@ -27,6 +28,7 @@ public class Audiomanager : MonoBehaviour
         {
             DontDestroyOnLoad(gameObject);
             audioManager = this;
+            musicVolume = musicSource.volume;
         }
         else if (audioManager != this)
         {
@@ -36,6 +38,12 @@ public class Audiomanager : MonoBehaviour
 
     public void ChangeMusic(AudioClip music)
     {
+        // New music stops the last fade and plays at the source's own volume.
+        if (fade != null)
+        {
+            StopCoroutine(fade);
+        }
+        musicSource.volume = musicVolume;
         musicSource.clip = music;
         musicSource.Play();
     }
@@ -72,8 +80,8 @@ public class Audiomanager : MonoBehaviour
 
     public void StartFadeIn(float from, float to, float seconds, AudioClip music)
     {
-        musicSource.volume = from;
         ChangeMusic(music);
+        musicSource.volume = from;
         StartFade(from, to, seconds);
     }
 

@@ -28,6 +28,11 @@ public class SceneTests : GameTest
         Assert.Equal(run, audio.musicSource.clip);
         Host.Run(1.1f);
         Assert.Equal(0.8f, audio.musicSource.volume);
+        audio.StartFadeOut(1);
+        Host.Run(0.5f);
+        audio.ChangeMusic(boss);
+        Host.Run(0.6f);
+        Assert.Equal(1, audio.musicSource.volume);
 
         Audiomanager copy = Audio();
         Host.Frame();
