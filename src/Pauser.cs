@@ -30,6 +30,7 @@ public class Pauser : MonoBehaviour
         }
         if (Input.GetKeyUp(KeyCode.M))
         {
+            Time.timeScale = 1;
             SceneManager.LoadScene("Menu");
         }
     }

@@ -144,8 +144,10 @@ public class MenuTests : GameTest
         Tap(KeyCode.Escape);
         Assert.False(graphics.activeSelf);
         Assert.Equal(1, Time.timeScale);
+        Tap(KeyCode.Escape);
         Tap(KeyCode.M);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
