@@ -230,9 +230,10 @@ public class MarchandageBoss : MonoBehaviour
                 print(i);
                 print(im);
 
-                // No pawn appears when the random pick equals the clicked node's index. A spawned
-                // pawn leaves the list, so it cannot be picked again until PionScript re-adds it.
-                if (i != im)
+                // No pawn appears when the random pick equals the clicked node's index, or when none
+                // is left. A spawned pawn leaves the list, so it cannot be picked again until
+                // PionScript re-adds it.
+                if (i != im && Pawns.Count > 0)
                 {
                     GameObject pion = Pawns[im];
                     pion.SetActive(true);
@@ -291,6 +292,7 @@ public class MarchandageBoss : MonoBehaviour
         for (int i = 0; i < allNodes.Count; i++)
         {
             allNodes[i].animTG.SetBool("stay", false);
+            allNodes[i].telegraph = false;
         }
         // A new dash is scheduled unless phase is 3 when this one ends.
         if(phase != 3)

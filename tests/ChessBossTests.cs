@@ -144,11 +144,14 @@ public partial class BossTests
         Host.Run(6.1f);
         Assert.Empty(king.Pawns);
         Assert.True(pawnParent.activeSelf);
+        Host.Run(3);
 
         Swing(player);
         Assert.False(pawnParent.activeSelf);
         Assert.Contains(pawnParent, king.Pawns);
         Assert.Equal(5, king.count);
+        Host.Run(3);
+        Assert.True(pawnParent.activeSelf);
     }
 
     [Fact]
@@ -172,6 +175,6 @@ public partial class BossTests
         Assert.True(king.transform.position.y < 3);
         Host.Run(2);
         Assert.Equal(10, king.transform.position.y, 1);
-        Assert.False(nodes[11].animTG.GetBool("stay"));
+        Assert.False(nodes[11].animTG.GetBool("stay") || nodes[11].telegraph);
     }
 }
