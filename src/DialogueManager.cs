@@ -171,7 +171,8 @@ public class DialogueManager : MonoBehaviour
             destructionOnce = true;
         }
 
-        // Cleared only after the wait, so clicks during the closing second are ignored.
+        // Cleared only after the wait. Clicks during the closing second are ignored, as the box is
+        // hidden.
         dialogueHasStarted = false;
     }
 
@@ -192,7 +193,7 @@ public class DialogueManager : MonoBehaviour
     private void Update()
     {
 
-        if (Input.GetMouseButtonDown(0) && dialogueHasStarted)
+        if (Input.GetMouseButtonDown(0) && dialogueHasStarted && dialogueBox.activeSelf)
         {
             // A click while typing completes the sentence; a click on a completed sentence moves
             // on.

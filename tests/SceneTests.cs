@@ -115,6 +115,8 @@ public class SceneTests : GameTest
         Dialogue dialogue = Lines("Regarde");
         dialogue.lightsArrows = dialogue.isFireCinematic = true;
         manager.StartDialogue(dialogue);
+        // The sentence is completed first, so ReadAll's second click falls in the closing second.
+        Host.Click();
         ReadAll(manager);
         Assert.True(fire.arrows[0].GetBool("isVisible"));
         Assert.Equal(1, fire.cinematicAnim.GetInteger("step"));
