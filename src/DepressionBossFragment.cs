@@ -43,9 +43,9 @@ public class DepressionBossFragment : MonoBehaviour
         // The integer Range excludes its max, giving 1–13.
         Anim.SetInteger("Random", Random.Range(1, 14));
 
-        StartCoroutine(StartBoss());
-
         moveSpeed += 0.01f * Difficulty.difficulty;
+
+        StartCoroutine(StartBoss());
     }
 
     void FixedUpdate()

@@ -68,7 +68,12 @@ public partial class BossTests
     public void AFragmentClosesAgainAfterItsWindowAndLaserHitTouchesOneTargetAShot()
     {
         DepressionFocusPlayer focus = Depression(out DepressionBossFragment fragment);
+        Difficulty.difficulty = 1;
+        fragment.moveSpeed = 0.05f;
+        focus.transform.position = new Vector3(5, 0, 0);
         Host.Run(0.1f);
+        Assert.Equal(1, fragment.transform.position.x);
+        focus.transform.position = fragment.transform.position;
         LaserHit shot = Body("shot", 1, 0).AddComponent<LaserHit>();
         Host.Frame();
         Assert.False(shot.gameObject.activeSelf);
@@ -79,6 +84,9 @@ public partial class BossTests
         Assert.False(fragment.hitByLaser);
         Swing(player);
         Assert.Equal(2, focus.bossHP);
+        focus.transform.position = new Vector3(5, 0, 0);
+        Host.Frame();
+        Assert.Equal(1.06f, fragment.transform.position.x, 3);
     }
 
     [Fact]
