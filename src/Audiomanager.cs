@@ -39,10 +39,7 @@ public class Audiomanager : MonoBehaviour
     public void ChangeMusic(AudioClip music)
     {
         // New music stops the last fade and plays at the source's own volume.
-        if (fade != null)
-        {
-            StopCoroutine(fade);
-        }
+        StopFade();
         musicSource.volume = musicVolume;
         musicSource.clip = music;
         musicSource.Play();
@@ -88,12 +85,17 @@ public class Audiomanager : MonoBehaviour
     void StartFade(float from, float to, float seconds)
     {
         // A new fade replaces the one still running.
+        StopFade();
+        fade = Fade(from, to, seconds);
+        StartCoroutine(fade);
+    }
+
+    void StopFade()
+    {
         if (fade != null)
         {
             StopCoroutine(fade);
         }
-        fade = Fade(from, to, seconds);
-        StartCoroutine(fade);
     }
 
     IEnumerator Fade(float from, float to, float seconds)
