@@ -369,7 +369,7 @@ public class BossDeni : MonoBehaviour
 
             StartCoroutine(MaskUp(_boss));
 
-            yield return new WaitForSeconds(1);
+            yield return new WaitForSeconds(1 - 0.1f * Difficulty.difficulty);
 
             moveStatues = Dash2(_boss, _destination.transform, _destination2.transform);
             StartCoroutine(moveStatues);
@@ -481,7 +481,8 @@ public class BossDeni : MonoBehaviour
 
             target.GetComponent<PlayerController>().hasAtk = true;
                 Instantiate(fxCoup, this.gameObject.transform);
-                StartCoroutine(Camera.main.GetComponent<RunCameraShake>().CameraShake(0.15f, 0.2f, 1f));
+                // Runs on the camera, so the boss's StopAllCoroutines at 0 HP leaves it to end.
+                Camera.main.GetComponent<RunCameraShake>().Shake(0.15f, 0.2f, 1f);
 
                 bossHP = bossHP - 1;
                 audioSources[2].Play();
@@ -552,8 +553,9 @@ public class BossDeni : MonoBehaviour
                 for(int a = 0; a< allNodes.Count; a++){ allNodes[a].telegraph = false; }
 
                 // This also ends any transition, mask or dash still running; FixedUpdate then
-                // handles the return to start positions.
+                // handles the return to start positions. The hit's blink starts again so it resets.
                 StopAllCoroutines();
+                StartCoroutine(Blink());
 
                 fireManager.Extinguish();
 

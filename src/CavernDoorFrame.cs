@@ -47,7 +47,11 @@ public class CavernDoorFrame : MonoBehaviour
         {
 
             mouseHovers = true;
-            StartCoroutine("Light");
+            // A lit frame's own chain keeps it lit; a second chain would toggle isLit again.
+            if (litScore == 0)
+            {
+                StartCoroutine("Light");
+            }
         }
     }
 
@@ -60,14 +64,17 @@ public class CavernDoorFrame : MonoBehaviour
     /// <summary>
     /// The frame stays lit while any frame is hovered or the cavern is complete, checking again
     /// every unlightDelay. Otherwise it sets isLit again, which plays the animation that turns the
-    /// light off.
+    /// light off. Staying lit does not set isLit again.
     /// </summary>
     IEnumerator Light()
     {
         ToggleArrow(false);
+        if (litScore == 0)
+        {
+            localAnim.SetTrigger("isLit");
+        }
         // litScore is 1 while the frame is lit and 0 once it turns off.
         litScore = 1;
-        localAnim.SetTrigger("isLit");
 
         yield return new WaitForSeconds(unlightDelay);
 

@@ -50,6 +50,8 @@ public class ChevalScript : MonoBehaviour
             // The boss's count drops by one for each destroyed piece.
             boss.count--;
             Instantiate(chevalDeath, transform.position, Quaternion.identity);
+            // A blink cut off by the destroy would leave the shared material lit.
+            blinker.SetFloat("_Blink", 0f);
             // The parent is destroyed, which also removes this piece.
             Destroy(transform.parent.gameObject);
             

@@ -126,6 +126,8 @@ public class DameScript : MonoBehaviour {
                 boss.bossHP = 1;
                 Audiomanager.audioManager.Play(boss.destructionSon);
                 Instantiate(DameDeath, transform.position, Quaternion.identity);
+                // A blink cut off by the destroy would leave the shared material lit.
+                blinker.SetFloat("_Blink", 0);
                 Destroy(gameObject);
                 Destroy(laser);
                 Destroy(laserMask);

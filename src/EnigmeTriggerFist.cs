@@ -32,9 +32,8 @@ public class EnigmeTriggerFist : MonoBehaviour
             fistHasHit = false;
 
         }
-        // While the player is away and the fist is within 2 units, this starts a new return
-        // coroutine each physics step.
-        if (Vector2.Distance(transform.position, player.transform.position) > 0.3 && Vector2.Distance(transform.position, fistScript.gameObject.transform.position) < 2)
+        // While the player is away and the fist rests within 2 units, this starts the return.
+        if (Vector2.Distance(transform.position, player.transform.position) > 0.3 && Vector2.Distance(transform.position, fistScript.gameObject.transform.position) < 2 && !fistScript.fistIsMoving)
         {
             fistScript.StartCoroutineFistBack();
         }

@@ -8,6 +8,7 @@ public class FireBall : MonoBehaviour
     public float movementSpeed;
     public AudioClip fireballSound;
     public float volume;
+    bool hasHit;
 
     // Start is called before the first frame update
     void Start()
@@ -24,8 +25,8 @@ public class FireBall : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Fireballs tagged Attack ignore every hit.
-        if (transform.tag != "Attack")
+        // Fireballs tagged Attack ignore every hit, and a fireball hits once.
+        if (transform.tag != "Attack" && !hasHit)
         {
             if (collision.tag == "Enemy")
             {
@@ -52,6 +53,7 @@ public class FireBall : MonoBehaviour
 
     IEnumerator DestroyFireball()
     {
+        hasHit = true;
         // Destruction waits until the end of the frame; the explosion is removed 1.2 s later.
         yield return new WaitForEndOfFrame();
 

@@ -45,11 +45,16 @@ public class GongPrezScript : MonoBehaviour
             presentationGameObjects[9].SetActive(false);
         }
         // Each hit moves forward one slide. With deroulement 1, slide 0 hides, slide 1 shows and
-        // deroulement becomes 2. The list must hold more than deroulement entries.
+        // deroulement becomes 2.
         presentationGameObjects[deroulement - 1].SetActive(false);
         presentationGameObjects[deroulement].SetActive(true);
 
         deroulement++;
+        // The last slide is shown: further hits do nothing.
+        if (deroulement == presentationGameObjects.Count)
+        {
+            broken = true;
+        }
 
         StartCoroutine(Blink());
         Audiomanager.audioManager.Play(sonTotemeteint, volume);

@@ -275,7 +275,7 @@ public class LanternBehavior : MonoBehaviour
         }
         else
         {
-            var go = Instantiate(fireball, new Vector3(this.transform.position.x, this.transform.position.y + 0.5f, this.transform.position.y), _cursorRotation.rotation);
+            var go = Instantiate(fireball, new Vector3(this.transform.position.x, this.transform.position.y + 0.5f, this.transform.position.z), _cursorRotation.rotation);
         }
 
         canFireball = false;

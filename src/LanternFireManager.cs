@@ -146,6 +146,8 @@ public class LanternFireManager : MonoBehaviour
         frontSpeedFraction = frontSpeedSpan / numberOfStates;
         frontLifetimeFraction = frontLifetimeSpan / numberOfStates;
 
+        // States built before, by the enigma or a boss, are replaced.
+        states.Clear();
         for (int i = 0; i < numberOfStates; i++)
         {
             FireState newState = new FireState(
@@ -160,8 +162,6 @@ public class LanternFireManager : MonoBehaviour
                 frontMinLifetime + (frontLifetimeFraction * i)
             );
 
-            // New states are appended without clearing the list, so states[0] stays the first one
-            // ever built.
             states.Add(newState);
         }
         statesCount = numberOfStates;
@@ -178,6 +178,7 @@ public class LanternFireManager : MonoBehaviour
         frontSpeedFraction = frontSpeedSpan / numberOfStates;
         frontLifetimeFraction = frontLifetimeSpan / numberOfStates;
 
+        states.Clear();
         for (int _i = 0; _i < numberOfStates; _i++)
         {
             // i runs from numberOfStates down to 1, so the flame starts at the max values and

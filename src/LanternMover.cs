@@ -28,7 +28,7 @@ public class LanternMover : MonoBehaviour
 
         if(currentTarget != null && Vector2.Distance(lantern.transform.position,currentTarget.position)< minDistance)
         {
-            if(currentIndex >= targets.Count)
+            if(currentIndex >= targets.Count - 1)
             {
                 isMovingLantern = false;
             }

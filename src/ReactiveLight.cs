@@ -10,6 +10,8 @@ public class ReactiveLight : MonoBehaviour
 
     public void Light()
     {
+        // A fade still running would unlight it later.
+        StopCoroutine("Unlighting");
         isLit = true;
         localAnim.SetBool("isLit", true);
     }

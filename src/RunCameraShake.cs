@@ -15,7 +15,7 @@ public class RunCameraShake : MonoBehaviour
         float elapsedTime = 0;
         while (elapsedTime < _duration)
         {
-            this.transform.localPosition = Vector3.zero + Random.insideUnitSphere * _shakeAmount;
+            this.transform.localPosition = originalPos + Random.insideUnitSphere * _shakeAmount;
             // z is forced to -10 every frame, discarding the random z offset.
             this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, -10);
             // increaseFactor speeds up the clock: duration 2 with factor 2 ends after about 1

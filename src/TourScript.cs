@@ -55,6 +55,8 @@ public class TourScript : MonoBehaviour
             // The wreck is spawned at this position before the object is removed.
             Instantiate(tourDeath, transform.position, Quaternion.identity);
             boss.count--;
+                // A blink cut off by the destroy would leave the shared material lit.
+                blinker.SetFloat("_Blink", 0f);
                 // Unlike ChevalScript, only this object is destroyed, not a parent.
                 Destroy(this.gameObject);
                 

@@ -92,6 +92,8 @@ public partial class BossTests : GameTest
         Assert.False(deni.fireManager.backPSystem.gameObject.activeSelf);
         Host.Run(2);
         Assert.True(Vector2.Distance(deni.statues[0].transform.position, new Vector2(-10, 5)) < 0.1f);
+        Assert.Equal(0, deni.blinker.GetFloat("_Blink"));
+        Assert.Equal(new Vector3(0, 0, -10), cam.transform.position);
     }
 
     [Fact]

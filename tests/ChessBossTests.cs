@@ -64,6 +64,7 @@ public partial class BossTests
         ChevalScript cheval = Piece<ChevalScript>(3);
         cheval.boss = king;
         cheval.hp = 1;
+        cheval.blinker = Blinker();
         cheval.chevalDeath = Fx();
         cheval.transform.parent.gameObject.SetActive(false);
         king.wave1 = new List<GameObject> { tour.gameObject };

@@ -55,7 +55,7 @@ public class DressingTests : GameTest
     [Fact]
     public void EffectsTriggerOnTheirCuesAndShakesComeBackToTheirPlace()
     {
-        Camera cam = MainCamera();
+        Camera cam = MainCamera(4);
         GlypheBehavior glyphe = Make<GlypheBehavior>();
         glyphe.gameObject.AddComponent<Animator>();
         glyphe.isLit = true;
@@ -77,7 +77,8 @@ public class DressingTests : GameTest
         Host.Frame();
         Assert.True(glyphe.GetComponent<Animator>().GetBool("isLit"));
         Assert.NotNull(mortFond.anim);
-        Assert.NotEqual(Vector3.zero, cam.transform.localPosition - new Vector3(0, 0, -10));
+        Assert.NotEqual(Vector3.zero, cam.transform.localPosition - new Vector3(4, 0, -10));
+        Assert.True(Vector2.Distance(cam.transform.localPosition, new Vector2(4, 0)) <= 0.5f);
         Assert.False(cam.GetComponent<PostProcessingBehaviour>().profile.bloom.enabled);
         bloom.EnableBloom();
         Assert.Equal(4, bloom.bloomProfile.bloom.settings.bloom.radius);
@@ -95,6 +96,6 @@ public class DressingTests : GameTest
         Assert.Equal(1, blink.blinker);
         Host.Run(0.5f);
         Assert.Equal(0, blink.blinker);
-        Assert.Equal(new Vector3(0, 0, -10), cam.transform.localPosition);
+        Assert.Equal(new Vector3(4, 0, -10), cam.transform.localPosition);
     }
 }

@@ -33,7 +33,10 @@ public partial class CinematicTests
         enigma.nodesToDeactivate = new List<AvailableNodes> { b };
         enigma.playerAnim = player.anim;
         enigma.cinematicLantern = CinematicLantern();
+        enigma.cinematicLantern.lightsFireWhenRaised = true;
+        enigma.cinematicLantern.fireManager = enigma.fireManager;
         enigma.lanternUpPoint = Obj("up", 0, -2).transform;
+        enigma.cinematicLantern.firePosition = enigma.lanternUpPoint;
         enigma.playerSR = player.gameObject.AddComponent<SpriteRenderer>();
         var totems = new[] { 0f, 0f, 3f }.Select(x => Body("totem", x, 0, "Totem").AddComponent<EnigmeTotem>()).ToList();
         foreach (EnigmeTotem totem in totems)
@@ -69,6 +72,7 @@ public partial class CinematicTests
         Assert.True(player.anim.GetBool("isRaisingLantern"));
         Assert.False(enigma.lantern.gameObject.activeSelf);
         Assert.True(enigma.cinematicLantern.gameObject.activeSelf && enigma.cinematicLantern.blackScreenAnimator.GetBool("isVisible"));
+        Assert.Equal(3, enigma.fireManager.currentState.size);
     }
 
     [Fact]
@@ -102,6 +106,10 @@ public partial class CinematicTests
         Assert.True(button.buttonIsOn && physique.activeSelf);
         Assert.Equal(3, Audiomanager.audioManager.effectsSource.oneShots.Count);
         player.transform.position = new Vector3(9, 0, 0);
+        fist.moveSpeed = 1;
+        Host.Run(0.1f);
+        Assert.True(fist.transform.position.x > -0.4f);
+        fist.moveSpeed = 20;
         Host.Run(0.5f);
         Assert.True(Vector2.Distance(fist.transform.position, new Vector2(-5, 0)) <= 0.3f);
     }

@@ -87,6 +87,7 @@ public class LanternTests : GameTest
     {
         Audio();
         LanternBehavior lantern = Lantern(LanternState.bossFight, 0, 0);
+        lantern.transform.position = new Vector3(0, 0, 1);
         player.canThrowFireBall = true;
         lantern.fireballCD = 1;
         GameObject ball = Host.Prefab(Body("fireball", 0, 0, "Untagged", 0.3f));
@@ -105,7 +106,7 @@ public class LanternTests : GameTest
         Assert.Equal(2, enemy.bossHP);
         Assert.Single(Audiomanager.audioManager.effectsSource.oneShots);
         Assert.Null(GameObject.Find("fireball(Clone)"));
-        Assert.NotNull(GameObject.Find("fx(Clone)"));
+        Assert.Equal(1, GameObject.Find("fx(Clone)").transform.position.z);
     }
 
     [Fact]

@@ -167,10 +167,12 @@ public class MenuTests : GameTest
         Assert.Equal("0_7_Enigme", SceneManager.GetActiveScene().name);
 
         Host.SetScene("0_1_Introduction");
+        Host.sceneLoaded = _ => Make<BackToMenu>();
         Make<BackToMenu>();
-        Tap(KeyCode.RightArrow);
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(0.1f);
+        Host.Release(KeyCode.RightArrow);
         Assert.Equal("0_3_Boss", SceneManager.GetActiveScene().name);
-        Make<BackToMenu>();
         Tap(KeyCode.H);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     }

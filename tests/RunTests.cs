@@ -209,6 +209,9 @@ public class RunTests : GameTest
         Assert.Equal(2, gong.deroulement);
         Assert.True(gong.presentationGameObjects[1].activeSelf && !gong.presentationGameObjects[0].activeSelf);
         Assert.Single(Audiomanager.audioManager.effectsSource.oneShots);
+        Swing(player);
+        Swing(player);
+        Assert.True(gong.broken && gong.presentationGameObjects[2].activeSelf);
         Host.Run(3);
         Assert.True(anim.GetComponent<Animator>().GetBool("Renai") && anim.GetComponent<Animator>().GetBool("New Trigger"));
     }

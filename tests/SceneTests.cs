@@ -66,8 +66,13 @@ public class SceneTests : GameTest
         Host.Frame();
         Assert.Equal(1, cavern.frames[0].litScore);
         Assert.True(cavern.mouseHoversAnyFrame);
+        cavern.frames[0].localAnim.ResetTrigger("isLit");
+        Host.MouseTo(new Vector2(0, 5));
+        Host.Frame();
+        Host.MouseTo(new Vector2(0, 0));
         Host.Run(1.1f);
         Assert.Equal(1, cavern.frames[0].litScore);
+        Assert.False(cavern.frames[0].localAnim.GetBool("isLit"));
         Host.MouseTo(new Vector2(3, 0));
         Host.Frame();
         Host.Frame();
@@ -95,10 +100,17 @@ public class SceneTests : GameTest
         cavern.frames[1].localAnim = cavern.frames[1].gameObject.AddComponent<Animator>();
         Host.MouseTo(new Vector2(5, 5));
         Host.Run(0.1f);
-        Host.MouseTo(Vector2.zero);
-        Host.Frame();
-        Host.MouseTo(new Vector2(5, 5));
-        Host.Run(1.1f);
+        for (int i = 0; i < 2; i++)
+        {
+            Host.MouseTo(Vector2.zero);
+            Host.Frame();
+            Host.MouseTo(new Vector2(5, 5));
+            Host.Frame();
+        }
+        Host.Run(0.95f);
+        frame.localAnim.ResetTrigger("isLit");
+        Host.Run(0.1f);
+        Assert.False(frame.localAnim.GetBool("isLit"));
         Assert.Equal(0, frame.litScore);
         Assert.False(cavern.isComplete);
     }
@@ -150,6 +162,10 @@ public class SceneTests : GameTest
         Assert.True(riddle.lights[0].isLit);
         Host.Run(0.2f);
         Assert.False(riddle.lights[0].isLit);
+        riddle.lights[0].Unlight();
+        riddle.lights[0].Light();
+        Host.Run(1.3f);
+        Assert.True(riddle.lights[0].isLit);
 
         riddle.lights[0].Light();
         riddle.lights[1].Light();
