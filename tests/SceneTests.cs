@@ -67,9 +67,6 @@ public class SceneTests : GameTest
         Assert.Equal(1, cavern.frames[0].litScore);
         Assert.True(cavern.mouseHoversAnyFrame);
         cavern.frames[0].localAnim.ResetTrigger("isLit");
-        Host.MouseTo(new Vector2(0, 5));
-        Host.Frame();
-        Host.MouseTo(new Vector2(0, 0));
         Host.Run(1.1f);
         Assert.Equal(1, cavern.frames[0].litScore);
         Assert.False(cavern.frames[0].localAnim.GetBool("isLit"));
