@@ -2,7 +2,6 @@
 // builds a scene's objects, wires their fields, drives input and runs frames through this class.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
