@@ -1,6 +1,5 @@
 // Stand-in for Unity's post-processing stack (not the package): the profile and its models keep
 // the settings that the scripts write; nothing is rendered.
-using UnityEngine;
 
 namespace UnityEngine.PostProcessing
 {
