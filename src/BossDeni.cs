@@ -144,7 +144,7 @@ public class BossDeni : MonoBehaviour
 
         StartCoroutine(Starting());
 
-        fireManager.InitializeBossStates(Mathf.RoundToInt(bossHP));
+        fireManager.InitializeBossStates(bossHP);
         fireManager.StartBossFight();
     }
 
@@ -490,7 +490,7 @@ public class BossDeni : MonoBehaviour
             if (bossHP >= 1) { 
                 // The lantern state index is statesCount − HP; with statesCount 14 and HP 13 it
                 // shows state 1. The HP ≥ 1 guard keeps the index below statesCount.
-                fireManager.ChangeState(fireManager.states[fireManager.statesCount - Mathf.RoundToInt(bossHP)]);
+                fireManager.ChangeState(fireManager.states[fireManager.statesCount - bossHP]);
                 gerbe.Burst();
             }
 

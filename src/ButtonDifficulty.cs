@@ -30,7 +30,7 @@ public class ButtonDifficulty : MonoBehaviour
         // stored value.
         Difficulty.difficulty++;
 
-        if ((int)Difficulty.difficulty > 2)
+        if (Difficulty.difficulty > 2)
         {
             Difficulty.difficulty = 0;
         }

@@ -44,7 +44,7 @@ public class ColereBossScript : MonoBehaviour {
             _actualFireBalls[i].transform.position = new Vector3(0, 50, 0);
         }
 
-        fireManager.InitializeBossStates(Mathf.RoundToInt(bossHP));
+        fireManager.InitializeBossStates(bossHP);
         fireManager.StartBossFight();
     }
 	
@@ -143,7 +143,7 @@ public class ColereBossScript : MonoBehaviour {
             {
                 // Picks the state by hits taken. Example: statesCount 10 and 7 HP left selects
                 // states[3].
-                fireManager.ChangeState(fireManager.states[fireManager.statesCount - Mathf.RoundToInt(bossHP)]);
+                fireManager.ChangeState(fireManager.states[fireManager.statesCount - bossHP]);
             }
 
             print(bossHP);

@@ -20,7 +20,7 @@ public class DepressionFocusPlayer : MonoBehaviour
         body = GetComponent<Rigidbody2D>();
         if (!bossFinal)
         {
-            fireManager.InitializeBossStates(Mathf.RoundToInt(bossHP));
+            fireManager.InitializeBossStates(bossHP);
             fireManager.StartBossFight();
         }
     }
@@ -38,7 +38,7 @@ public class DepressionFocusPlayer : MonoBehaviour
             if (bossHP >= 1)
             {
                 // Uses the same statesCount − HP index rule as BossDeni.
-                fireManager.ChangeState(fireManager.states[fireManager.statesCount - Mathf.RoundToInt(bossHP)]);
+                fireManager.ChangeState(fireManager.states[fireManager.statesCount - bossHP]);
             }
 
             // An equality test fires the finish only once; later calls just push HP below 0.

@@ -27,7 +27,7 @@ public class EnigmeButton : MonoBehaviour
     {
         // Only hits from the player's attack collider while attacking count, and only when player
         // hitting is allowed.
-        if (_other.tag == "playerAttack" && player.isAttacking && !player.GetComponent<PlayerController>().hasAtk && playerCanHitButtons)
+        if (_other.tag == "playerAttack" && player.isAttacking && !player.hasAtk && playerCanHitButtons)
         {
             PushButton();
         }

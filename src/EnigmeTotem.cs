@@ -26,7 +26,7 @@ public class EnigmeTotem : MonoBehaviour
 	{
 		if(_other.tag == "playerAttack")
 		{
-			if (!broken && player.isAttacking == true && player.GetComponent<PlayerController>().hasAtk == false)
+			if (!broken && player.isAttacking == true && player.hasAtk == false)
 			{
 				Hit();
 			}

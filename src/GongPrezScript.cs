@@ -31,7 +31,7 @@ public class GongPrezScript : MonoBehaviour
 
     public void OnTriggerEnter2D(Collider2D _other)
     {
-        if (_other.tag == "playerAttack" && broken == false && player.isAttacking && !player.GetComponent<PlayerController>().hasAtk)
+        if (_other.tag == "playerAttack" && broken == false && player.isAttacking && !player.hasAtk)
         {
             Hit();
         }

@@ -72,7 +72,7 @@ public class MarchandageBoss : MonoBehaviour
 
         // The fire manager is sized from the starting HP, and TakeDamage indexes its states
         // against that size.
-        fireManager.InitializeBossStates(Mathf.RoundToInt(bossHP));
+        fireManager.InitializeBossStates(bossHP);
         fireManager.StartBossFight();
     }
  
@@ -124,7 +124,7 @@ public class MarchandageBoss : MonoBehaviour
         // gives states[1]. This needs 1 <= bossHP <= statesCount.
         if (bossHP >= 1)
         {
-            fireManager.ChangeState(fireManager.states[fireManager.statesCount - (Mathf.RoundToInt(bossHP))]);
+            fireManager.ChangeState(fireManager.states[fireManager.statesCount - bossHP]);
             gerbe.Burst();
         }
 

@@ -16,7 +16,7 @@ public class PropsSorting : MonoBehaviour
             {
                 // Random.Range with ints excludes the maximum, so rand is 0 or 1 and about half
                 // the props flip.
-                int rand = UnityEngine.Random.Range(0, 2);
+                int rand = Random.Range(0, 2);
                 if (rand == 0)
                 {
                     localSR.flipX = true;
