@@ -140,7 +140,7 @@ public class RennaiCinematicManager : MonoBehaviour
         // Lowers Rennai by rennaiSpeed every rennaiDelay seconds and stops after the first step
         // that goes below stopPosition. rennaiSpeed must be positive or the loop never ends.
         // Example: 3 units at 0.1 per step is about 30 steps.
-        for (int i = 0; i != 1; i = i)
+        for (int i = 0; i != 1;)
         {
             rennaiTransform.position = new Vector3(rennaiTransform.position.x, rennaiTransform.position.y - rennaiSpeed, rennaiTransform.position.z);
             if (rennaiTransform.position.y < stopPosition.position.y)
@@ -195,7 +195,7 @@ public class RennaiCinematicManager : MonoBehaviour
 
     // ======================== Update ========================
 
-    private new void FixedUpdate()
+    private void FixedUpdate()
     {
         if (isShifting)
         {

@@ -161,7 +161,7 @@ public class TransitionScreen : MonoBehaviour
         }
     }
 
-    private new void FixedUpdate()
+    private void FixedUpdate()
     {
         // Keeps its own z and follows the camera in x and y, so the overlay stays in view.
         transform.position = new Vector3(targetCamera.transform.position.x, targetCamera.transform.position.y, transform.position.z);

@@ -134,7 +134,7 @@ public class WorldStartCinematicManager : MonoBehaviour
     }
 
 
-    private new void FixedUpdate()
+    private void FixedUpdate()
     {
         if (isShiftingCamera)
         {
@@ -200,9 +200,8 @@ public class WorldStartCinematicManager : MonoBehaviour
     {
         currentTimer = 0f;
         // Runs 100 ticks of timerLength/100 seconds, sampling the curves in seconds up to
-        // timerLength. Example: timerLength 5 samples every 0.05 s. i is advanced at the end of
-        // the body.
-        for (int i = 0; i < 100; i = i)
+        // timerLength. Example: timerLength 5 samples every 0.05 s.
+        for (int i = 0; i < 100; i++)
         {
             print("Rentre dedans");
             yield return new WaitForSeconds(timerLength / 100);
@@ -237,8 +236,6 @@ public class WorldStartCinematicManager : MonoBehaviour
                 lutSettings.lut = worldLUT;
                 postProcessingProfile.userLut.settings = lutSettings;
             }
-
-            i = i + 1;
         }
         // Pinned to timerLength exactly, since the repeated float additions may not sum to it.
         currentTimer = timerLength;
@@ -283,11 +280,10 @@ public class WorldStartCinematicManager : MonoBehaviour
 
         // Ramps smoothness in 100 steps of 0.03 s (about 3 s). The last value set is start plus
         // 0.99 of the gap. Example: going from 2 to 12 ends at 11.9.
-        for (int i = 0; i < 100; i = i)
+        for (int i = 0; i < 100; i++)
         {
             cameraController.smoothness = startSmoothness + i * ((runSmoothness - startSmoothness) / 100);
             yield return new WaitForSeconds(.03f);
-            i = i + 1;
         }
 
     }
