@@ -48,8 +48,6 @@ public class DameScript : MonoBehaviour {
 
         if (isLasering)
         {
-            var point2 = laser.GetComponentInChildren<BoxCollider2D>();
-
             // Aims the beam from the laser toward the Dame. Zeroing x and y keeps only the z
             // rotation for 2D.
             Quaternion rotation = Quaternion.LookRotation(transform.position - laser.transform.position, Vector3.forward);

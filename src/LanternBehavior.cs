@@ -243,14 +243,14 @@ public class LanternBehavior : MonoBehaviour
 
             if ((_cursorRotation.eulerAngles.z < 45) || (_cursorRotation.eulerAngles.z >= 315))
             {
-                var go = Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 0));
+                Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 0));
             }
             if (_cursorRotation.eulerAngles.z >= 45)
             {
 
                 if (_cursorRotation.eulerAngles.z < 135)
                 {
-                    var go = Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 90));
+                    Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 90));
                 }
             }
 
@@ -259,7 +259,7 @@ public class LanternBehavior : MonoBehaviour
 
                 if (_cursorRotation.eulerAngles.z < 225)
                 {
-                    var go = Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 180));
+                    Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 180));
                 }
             }
 
@@ -268,14 +268,14 @@ public class LanternBehavior : MonoBehaviour
 
                 if (_cursorRotation.eulerAngles.z < 315)
                 {
-                    var go = Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 270));
+                    Instantiate(fireball, this.transform.position, Quaternion.Euler(0, 0, 270));
                 }
 
             }
         }
         else
         {
-            var go = Instantiate(fireball, new Vector3(this.transform.position.x, this.transform.position.y + 0.5f, this.transform.position.z), _cursorRotation.rotation);
+            Instantiate(fireball, new Vector3(this.transform.position.x, this.transform.position.y + 0.5f, this.transform.position.z), _cursorRotation.rotation);
         }
 
         canFireball = false;

@@ -137,7 +137,7 @@ public class LanternFireManager : MonoBehaviour
     {
         // Each step is one nth of the span. With minSize 1, maxSize 3 and 4 states the fraction is
         // 0.5, so enigma sizes are 1, 1.5, 2 and 2.5, and maxSize itself is never reached.
-        radiusFraction = radiusSpan / numberOfStates; ;
+        radiusFraction = radiusSpan / numberOfStates;
         sizeFraction = sizeSpan / numberOfStates;
         speedFraction = speedSpan / numberOfStates;
         lifetimeFraction = lifetimeSpan / numberOfStates;
@@ -169,7 +169,7 @@ public class LanternFireManager : MonoBehaviour
     
     public void InitializeBossStates(int numberOfStates)
     {
-        radiusFraction = radiusSpan / numberOfStates; ;
+        radiusFraction = radiusSpan / numberOfStates;
         sizeFraction = sizeSpan / numberOfStates;
         speedFraction = speedSpan / numberOfStates;
         lifetimeFraction = lifetimeSpan / numberOfStates;

@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Color = UnityEngine.Color;
-using GameObject = UnityEngine.GameObject;
-using Mathf = UnityEngine.Mathf;
-using SpriteRenderer = UnityEngine.SpriteRenderer;
 
 /// <summary>
 /// Boss driven by a per-frame timer: after an idle second it picks an attack, shows a faded warning
@@ -67,7 +63,7 @@ public class RennaiTutoBossFight : MonoBehaviour
     /// boss is first hit. The timer only runs at 1.
     /// </summary>
     private float fightStart = 0f;
-    private Color tmp;
+    private Color zoneColor;
     private int attackCount = 0;
     private bool onceOnly = true;
 
@@ -216,10 +212,10 @@ public class RennaiTutoBossFight : MonoBehaviour
         bossAnimator.ResetTrigger("Idle");
         bossAnimator.SetTrigger("AtkBoomerang");
                         
-        // tmp is never given RGB here, so only its alpha changes between the warning (0.3) and the
-        // strike (0).
-        tmp.a = 0.3f;
-        attack1Zone.GetComponent<SpriteRenderer>().color = tmp;
+        // zoneColor is never given RGB here, so only its alpha changes between the warning (0.3)
+        // and the strike (0).
+        zoneColor.a = 0.3f;
+        attack1Zone.GetComponent<SpriteRenderer>().color = zoneColor;
         timer = 0;
         tgOn = true;
     }
@@ -233,8 +229,8 @@ public class RennaiTutoBossFight : MonoBehaviour
             bossAnimator.ResetTrigger("Idle");
             bossAnimator.SetTrigger("LanceAtk");
 
-        tmp.a = 0f;
-        attack1Zone.GetComponent<SpriteRenderer>().color = tmp;
+        zoneColor.a = 0f;
+        attack1Zone.GetComponent<SpriteRenderer>().color = zoneColor;
         // The zone is hidden at alpha 0 but active, so its collider can hit while only the
         // animation shows. AtkReset turns it off again.
         attack1Zone.SetActive(true);
@@ -262,8 +258,8 @@ public class RennaiTutoBossFight : MonoBehaviour
         bossAnimator.SetTrigger("AtkZone");
 
       
-        tmp.a = 0.3f;
-        attack2Zone.GetComponent<SpriteRenderer>().color = tmp;
+        zoneColor.a = 0.3f;
+        attack2Zone.GetComponent<SpriteRenderer>().color = zoneColor;
         timer = 0;
         tgOn = true;
     }
@@ -278,8 +274,8 @@ public class RennaiTutoBossFight : MonoBehaviour
             bossAnimator.SetTrigger("LanceAtk");
 
 
-            tmp.a = 0f;
-            attack2Zone.GetComponent<SpriteRenderer>().color = tmp;
+            zoneColor.a = 0f;
+            attack2Zone.GetComponent<SpriteRenderer>().color = zoneColor;
             attack2Zone.SetActive(true);
                     
             timer = 0;
@@ -297,8 +293,8 @@ public class RennaiTutoBossFight : MonoBehaviour
         
 
         bossAnimator.ResetTrigger("Idle");
-        tmp.a = 0.3f;
-        attack3Zone.GetComponent<SpriteRenderer>().color = tmp;
+        zoneColor.a = 0.3f;
+        attack3Zone.GetComponent<SpriteRenderer>().color = zoneColor;
         timer = 0;
         tgOn = true;
         // Random.Range with ints excludes the upper bound, so this gives 1 or 2. It is only used
@@ -358,8 +354,8 @@ public class RennaiTutoBossFight : MonoBehaviour
         bossAnimator.ResetTrigger("Idle");
         bossAnimator.SetTrigger("LanceAtk");
 
-        tmp.a = 0f;
-        attack3Zone.GetComponent<SpriteRenderer>().color = tmp;
+        zoneColor.a = 0f;
+        attack3Zone.GetComponent<SpriteRenderer>().color = zoneColor;
         attack3Zone.SetActive(true);
         timer = 0;
         tgOn = false;
@@ -458,15 +454,15 @@ public class RennaiTutoBossFight : MonoBehaviour
             allNodes[2].telegraph = false;
             allNodes[3].telegraph = false;
             
-            tmp.a = 0f;
+            zoneColor.a = 0f;
             
-            attack2Zone.GetComponent<SpriteRenderer>().color = tmp;
+            attack2Zone.GetComponent<SpriteRenderer>().color = zoneColor;
             attack2Zone.SetActive(false);
             attack1Zone.SetActive(false);
 
-            attack1Zone.GetComponent<SpriteRenderer>().color = tmp;
+            attack1Zone.GetComponent<SpriteRenderer>().color = zoneColor;
             
-            attack3Zone.GetComponent<SpriteRenderer>().color = tmp;
+            attack3Zone.GetComponent<SpriteRenderer>().color = zoneColor;
             
             attack3Zone.SetActive(false);
 
